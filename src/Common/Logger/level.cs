@@ -1,0 +1,9 @@
+namespace Common.Logger
+{
+    internal enum level
+    {
+        debug,
+        info,
+        error
+    }
+}

@@ -1,0 +1,13 @@
+namespace Photoshop.Action
+{
+    using System.Runtime.CompilerServices;
+    using System.Runtime.InteropServices;
+
+    /// <summary>
+    /// An artboard's descriptor reference, read as a Descriptor.
+    /// </summary>
+    [NativeCppClass, StructLayout(LayoutKind.Sequential, Size = 8)]
+    internal struct Artboard
+    {
+    }
+}

@@ -1,0 +1,7 @@
+using System.Runtime.CompilerServices;
+using System.Runtime.InteropServices;
+
+[NativeCppClass, StructLayout(LayoutKind.Sequential)]
+internal struct _EXCEPTION_POINTERS
+{
+}

@@ -1,0 +1,6 @@
+internal enum __scrt_native_startup_state
+{
+    uninitialized,
+    initializing,
+    initialized
+}

@@ -1,0 +1,9 @@
+namespace b
+{
+    internal enum Progress
+    {
+        NotStarted,
+        Started,
+        Finished
+    }
+}

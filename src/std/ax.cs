@@ -1,0 +1,10 @@
+namespace std
+{
+    using System.Runtime.CompilerServices;
+    using System.Runtime.InteropServices;
+
+    [NativeCppClass, StructLayout(LayoutKind.Sequential)]
+    internal struct ax
+    {
+    }
+}

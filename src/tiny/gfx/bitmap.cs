@@ -1,0 +1,10 @@
+namespace tiny.gfx
+{
+    using System.Runtime.CompilerServices;
+    using System.Runtime.InteropServices;
+
+    [NativeCppClass, StructLayout(LayoutKind.Sequential)]
+    internal struct bitmap
+    {
+    }
+}
