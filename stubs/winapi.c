@@ -13,7 +13,7 @@ static int print(char *buffer, size_t size, const char *format, char *args)
 {
     va_list native;
 #if defined(__x86_64__)
-    struct { unsigned gp_offset, fp_offset; void *overflow_arg_area, *reg_save_area; } list = { 48, 304, args, 0 };
+    struct { unsigned gp_offset, fp_offset; void *overflow_arg_area, *reg_save_area; } list = { 48, 176, args, 0 };
 #elif defined(__aarch64__)
     struct { void *stack, *gr_top, *vr_top; int gr_offs, vr_offs; } list = { args, 0, 0, 0, 0 };
 #else
