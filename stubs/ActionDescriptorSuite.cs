@@ -10,9 +10,10 @@ namespace Photoshop
     internal static class ActionDescriptorSuite
     {
         /// <summary>
-        /// The host's answer when a descriptor has nothing under the key asked for.
+        /// The answer when a descriptor has nothing under the key asked for; any nonzero answer is
+        /// an error.
         /// </summary>
-        internal const Int16 KeyMissing = -1715;
+        internal const Int16 KeyMissing = -1;
 
         internal static IntPtr Make()
         {
