@@ -30,7 +30,7 @@ internal partial class Module1
         }
 
         UInt64 size = Math.Min(count, rightSize - pos);
-        Byte * source = StringCharacters(right, 1) + pos;
+        Byte * source = StringCharacters(right) + pos;
         UInt64 capacity = ((UInt64 *)self)[3];
         if (size > capacity)
         {
@@ -43,11 +43,11 @@ internal partial class Module1
         }
         else
         {
-            Buffer.MemoryCopy(source, StringCharacters(self, 1), capacity, size);
+            Buffer.MemoryCopy(source, StringCharacters(self), capacity, size);
         }
 
         ((UInt64 *)self)[2] = size;
-        StringCharacters(self, 1)[size] = 0;
+        StringCharacters(self)[size] = 0;
     }
 
     /// <summary>
@@ -70,12 +70,11 @@ internal partial class Module1
     }
 
     /// <summary>
-    /// Capacity 16 / characterSize - 1 means the characters are inline; above it they are on the
-    /// heap.
+    /// Capacity 15 means the characters are inline; above it they are on the heap.
     /// </summary>
-    private static unsafe Byte * StringCharacters(void * self, Int32 characterSize)
+    private static unsafe Byte * StringCharacters(std.al * self)
     {
-        return ((UInt64 *)self)[3] > (UInt64)(16 / characterSize - 1) ? *(Byte **)self : (Byte *)self;
+        return ((UInt64 *)self)[3] > 15 ? *(Byte **)self : (Byte *)self;
     }
 
     /// <summary>
