@@ -590,7 +590,7 @@ internal partial class Module1
     /// </summary>
     internal static unsafe std.ct * End(std.cu * self, std.ct * result)
     {
-        *(Int64 *)(void *)result = 0;
+        *(Int64 *)result = 0;
         return result;
     }
 
@@ -600,7 +600,7 @@ internal partial class Module1
     /// </summary>
     internal static unsafe std.ct * Begin(std.cu * self, std.ct * result)
     {
-        *(Int64 *)(void *)result = *(Int64 *)(void *)self;
+        *(Int64 *)result = *(Int64 *)self;
         return result;
     }
 
@@ -670,7 +670,7 @@ internal partial class Module1
     /// </summary>
     internal static unsafe std.ct * BeforeBegin(std.cu * self, std.ct * result)
     {
-        *(Int64 *)(void *)result = (Int64)self;
+        *(Int64 *)result = (Int64)self;
         return result;
     }
 
@@ -695,11 +695,11 @@ internal partial class Module1
 
     internal static unsafe Int32 CodecvtUnshift(std.dt * self, _Mbstatet * _State, SByte * _First2, SByte * _Last2, SByte ** _Mid2)
     {
-        *(Int64 *)(void *)_Mid2 = (Int64)_First2;
+        *_Mid2 = _First2;
         // Nothing is written, since _Mid2 is set to _First2. The result is 0 when the first 16-bit
         // field of _State is 0 or 1, otherwise 2. In the codecvt result values, 0 is ok and 2 is
         // error.
-        return (Int32)(1u >= *(UInt16 *)(void *)_State ? 0 : 2);
+        return 1u >= *(UInt16 *)_State ? 0 : 2;
     }
 
     internal static unsafe void Destroy(std.ao * self)
@@ -727,7 +727,7 @@ internal partial class Module1
     internal static unsafe std.al * Assign(std.al * self, std.al * _Right)
     {
         // Self-assignment is skipped. The last two arguments are 0 and UInt64.MaxValue, 2^64 - 1.
-        if ((Int64)self != (Int64)_Right)
+        if (self != _Right)
         {
             agk(self, _Right, 0, 18446744073709551615uL);
         }
@@ -738,7 +738,7 @@ internal partial class Module1
     {
         // The self check keeps agj, the same call Destroy makes, from running on the source before
         // ait reads it.
-        if ((Int64)self != (Int64)_Right)
+        if (self != _Right)
         {
             agj(self, true, 0);
             ait(self, _Right);
@@ -748,7 +748,7 @@ internal partial class Module1
 
     internal static unsafe std.eg * Begin(std.ed * self, std.eg * result)
     {
-        *(Int64 *)(void *)result = *(Int64 *)(void *)self;
+        *(Int64 *)result = *(Int64 *)self;
         return result;
     }
 
@@ -782,7 +782,7 @@ internal partial class Module1
     [SecuritySafeCritical]
     internal static unsafe object GetTarget(ew * self)
     {
-        return ((GCHandle)(IntPtr)(*(Int64 *)(void *)self)).Target;
+        return ((GCHandle)(IntPtr)(*(Int64 *)self)).Target;
     }
 
     /// <summary>
@@ -792,41 +792,41 @@ internal partial class Module1
     [DebuggerStepThrough]
     internal static unsafe void Destroy(ew * self)
     {
-        ((GCHandle)(IntPtr)(*(Int64 *)(void *)self)).Free();
-        *(Int64 *)(void *)self = 0;
+        ((GCHandle)(IntPtr)(*(Int64 *)self)).Free();
+        *(Int64 *)self = 0;
     }
 
     internal static unsafe void FreeNode(std.ey * self)
     {
-        aez(*(Int64 *)(void *)self, 1, 32);
+        aez(*(Int64 *)self, 1, 32);
     }
 
     internal static unsafe void FreeNode(std.fa * self)
     {
-        aez(*(Int64 *)(void *)self, 1, 56);
+        aez(*(Int64 *)self, 1, 56);
     }
 
     internal static unsafe std.fd * Begin(std.es * self, std.fd * result)
     {
-        *(Int64 *)(void *)result = *(Int64 *)(void *)self;
+        *(Int64 *)result = *(Int64 *)self;
         return result;
     }
 
     internal static unsafe std.ek * Begin(std.et * self, std.ek * result)
     {
-        *(Int64 *)(void *)result = *(Int64 *)(void *)self;
+        *(Int64 *)result = *(Int64 *)self;
         return result;
     }
 
     internal static unsafe std.el * Begin(std.et * self, std.el * result)
     {
-        *(Int64 *)(void *)result = *(Int64 *)(void *)self;
+        *(Int64 *)result = *(Int64 *)self;
         return result;
     }
 
     internal static unsafe std.fj * Attach(std.fj * self, std.ev * value)
     {
-        *(Int64 *)(void *)self = (Int64)value;
+        *(Int64 *)self = (Int64)value;
         return self;
     }
 
@@ -910,7 +910,7 @@ internal partial class Module1
     internal static unsafe void Destroy(msclr.interop.details.gp * self)
     {
         // The stored pointer is released with DeleteArray, the counterpart of NewArray.
-        DeleteArray((void *)*(Int64 *)(void *)self);
+        DeleteArray(*(void **)self);
     }
 
     internal static unsafe void WriteEventLog(Common.Logger.level level, SByte * format, SByte * args)
@@ -924,7 +924,7 @@ internal partial class Module1
         string message = axf(buffer);
         // The native buffer is released before the event log calls, so an exception from them
         // leaves nothing allocated here.
-        DeleteArray((void *)buffer);
+        DeleteArray(buffer);
 
         // Error is the fallback, so any level other than debug, info or error is logged as Error.
         // Debug entries are logged as Warning.
@@ -999,7 +999,7 @@ internal partial class Module1
     [SecuritySafeCritical]
     internal static unsafe Int32 KeepModuleAlive(void *cookie)
     {
-        GC.KeepAlive((object)Int32.MaxValue);
+        GC.KeepAlive(Int32.MaxValue);
         return 0;
     }
 
@@ -1021,14 +1021,14 @@ internal partial class Module1
     internal static void ResetDomainInitialized()
     {
         // With this at 0, DomainUnload returns without running any exit callback.
-        domainInitialized = (Int32)0;
+        domainInitialized = 0;
     }
 
     internal static void ResetDomainUninitialized()
     {
         // With this at 0, the next DomainUnload runs the exit callbacks again if the domain is
         // initialized.
-        domainUninitialized = (Int32)0;
+        domainUninitialized = 0;
     }
 
     internal static void ResetIsDefaultDomain()
@@ -1239,7 +1239,7 @@ internal partial class Module1
     internal static unsafe string GetTarget(gr *self)
     {
         // The target is cast to string, so it must be a string or null.
-        return (string)((GCHandle)(IntPtr)(*(Int64 *)(void *)self)).Target;
+        return (string)((GCHandle)(IntPtr)(*(Int64 *)self)).Target;
     }
 
     [DebuggerStepThrough]
@@ -1248,7 +1248,7 @@ internal partial class Module1
     {
         // Only the target changes. The handle value in self stays the same, so every holder of
         // that value sees the new text.
-        GCHandle handle = (GCHandle)(IntPtr)(*(Int64 *)(void *)self);
+        GCHandle handle = (GCHandle)(IntPtr)(*(Int64 *)self);
         handle.Target = target;
         return self;
     }
@@ -1261,8 +1261,8 @@ internal partial class Module1
     [DebuggerStepThrough]
     internal static unsafe void Destroy(gr *self)
     {
-        ((GCHandle)(IntPtr)(*(Int64 *)(void *)self)).Free();
-        *(Int64 *)(void *)self = 0;
+        ((GCHandle)(IntPtr)(*(Int64 *)self)).Free();
+        *(Int64 *)self = 0;
     }
 
     [SecuritySafeCritical]
@@ -1273,7 +1273,7 @@ internal partial class Module1
         // lives as a 64-bit integer in the first 8 bytes of self, and every gr method reads it
         // from there.
         IntPtr gcHandle = (IntPtr)GCHandle.Alloc(null);
-        *(Int64 *)(void *)self = (Int64)gcHandle;
+        *(Int64 *)self = (Int64)gcHandle;
         return self;
     }
 
@@ -1313,7 +1313,7 @@ internal partial class Module1
         if (!IsLockCreated())
         {
             SetLockObject(new object());
-            lockReferenceCount = (Int32)0;
+            lockReferenceCount = 0;
         }
 
         lockReferenceCount = lockReferenceCount + 1;
@@ -1441,7 +1441,7 @@ internal partial class Module1
 
     internal static unsafe void RegisterAtExitCallback()
     {
-        _atexit_m((delegate*<void>)(&azq));
+        _atexit_m(&azq);
     }
 
     [DebuggerStepThrough]
