@@ -729,7 +729,7 @@ internal partial class Module1
         // Self-assignment is skipped. The last two arguments are 0 and UInt64.MaxValue, 2^64 - 1.
         if (self != _Right)
         {
-            agk(self, _Right, 0, 18446744073709551615uL);
+            agk(self, _Right, 0, UInt64.MaxValue);
         }
         return self;
     }
@@ -856,13 +856,13 @@ internal partial class Module1
     {
         // A null zone pointer means nothing is owned and nothing is freed. Otherwise avv runs on
         // the zone before free releases its memory, and that order has to stay.
-        msgpack.v1.zone * _Mypair = *(msgpack.v1.zone **)self;
-        if ((Int64)_Mypair != 0)
+        msgpack.v1.zone * zone = *(msgpack.v1.zone **)self;
+        if (zone != null)
         {
-            avv(_Mypair);
+            avv(zone);
             // The zone is released with the C runtime free, so it must have come from malloc or a
             // related allocator.
-            free((void *)_Mypair);
+            free(zone);
         }
     }
 
