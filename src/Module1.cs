@@ -878,10 +878,9 @@ internal partial class Module1
     /// </summary>
     internal static unsafe Int32 ConvertOpenMode(std.fv * self, Int32 _Mode)
     {
-        Int32 _Result = default(Int32);
         // Only this step can produce 4. Every later step only ORs bits in, so the order of the
         // last three steps does not matter.
-        _Result = ((_Mode & 1) != 0 ? _Result : 4);
+        Int32 _Result = (_Mode & 1) != 0 ? 0 : 4;
         _Result = (((_Mode & 2) == 0) ? (_Result | 2) : _Result);
         _Result = (((_Mode & 8) == 0) ? _Result : (_Result | 8));
         return (_Mode & 4) == 0 ? _Result : (_Result | 16);
@@ -1316,7 +1315,7 @@ internal partial class Module1
             lockReferenceCount = 0;
         }
 
-        lockReferenceCount = lockReferenceCount + 1;
+        lockReferenceCount++;
     }
 
     [DebuggerStepThrough]
@@ -1325,7 +1324,7 @@ internal partial class Module1
     {
         // azf runs only when the count reaches exactly 0. An extra call past 0 goes negative and
         // does not run it.
-        lockReferenceCount = lockReferenceCount + -1;
+        lockReferenceCount--;
         if (lockReferenceCount == 0)
         {
             azf();
@@ -1405,13 +1404,12 @@ internal partial class Module1
         Int32 result = 0;
         // The list is set up, and 1 returned, only when the lock exists after taking a reference.
         // Otherwise 0 is returned and aej keeps its old value.
-        if (InitializeLock() == true)
+        if (InitializeLock())
         {
             // 256 bytes hold 32 eight-byte function pointers, which matches the 32 stored below.
             // The begin pointer is kept encoded with EncodePointer and must go through
             // DecodePointer before use. Begin equal to end marks an empty list.
-            IntPtr temp = Marshal.AllocHGlobal(256);
-            aej = (void**)EncodePointer(temp.ToPointer());
+            aej = (void**)EncodePointer(Marshal.AllocHGlobal(256).ToPointer());
             aen = aej;
             aek = 32;
             result = 1;
@@ -1426,12 +1424,11 @@ internal partial class Module1
     {
         // Unlike _initatexit_m, this returns 1 even when the lock was not created and no list was
         // allocated.
-        if (InitializeLock() == true)
+        if (InitializeLock())
         {
-            IntPtr temp = Marshal.AllocHGlobal(256);
             // Same layout as in _initatexit_m: 32 slots of 8 bytes, begin stored encoded, and end
             // equal to begin for an empty list.
-            __onexitbegin_app_domain = (void**)EncodePointer(temp.ToPointer());
+            __onexitbegin_app_domain = (void**)EncodePointer(Marshal.AllocHGlobal(256).ToPointer());
             __onexitend_app_domain = __onexitbegin_app_domain;
             __exit_list_size_app_domain = 32;
         }
@@ -1459,8 +1456,7 @@ internal partial class Module1
         // bits and resolved against this module only, so a token from another module does not
         // resolve to its method.
         RuntimeMethodHandle runtimeMethodHandle = moduleHandle.ResolveMethodHandle((Int32)(nint)methodToken);
-        IntPtr temp = runtimeMethodHandle.GetFunctionPointer();
-        return (delegate*<void*>)temp.ToPointer();
+        return (delegate*<void*>)runtimeMethodHandle.GetFunctionPointer().ToPointer();
     }
 
 
